@@ -1,0 +1,48 @@
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+namespace FreeFile
+{
+	public class FreeFileTests
+	{
+		[Fact]
+		public void MainWindowOpens()
+		{
+			Form1 myForm=new Form1();
+			myForm.Show();
+			Assert.True(myForm.Visible);
+			Assert.Equal("FreeFile",myForm.Text);
+			myForm.Close();
+		}
+
+		// The scan as Form1 runs it: File2Process on a SimpleThread
+		private static Form1 Scan(string strFile)
+		{
+			Form1 myForm=new Form1();
+			myForm.strFile=strFile;
+			var myThread=SimpleThread.CreateThread(new SimpleThread.Start(new File2Process().GetFileProcesses),myForm);
+			myThread.Start();
+			myThread.Join();
+			return myForm;
+		}
+
+		private static bool Found(Form1 myForm,int intId)
+		{
+			foreach(Process myProcess in myForm.myProcessArray)
+				if(myProcess.Id==intId)
+					return true;
+			return false;
+		}
+
+		[Fact]
+		public void ScanFindsProcessesByFileOrFolder()
+		{
+			Process me=Process.GetCurrentProcess();
+			string strExe=me.MainModule.FileName;
+			Assert.True(Found(Scan(strExe),me.Id));
+			Assert.True(Found(Scan(Path.GetDirectoryName(strExe)),me.Id));
+			Assert.Empty(Scan(Path.Combine(Path.GetTempPath(),"no-such-file.exe")).myProcessArray);
+		}
+	}
+}
