@@ -17,6 +17,7 @@ namespace FreeFile
 		private System.Windows.Forms.ListView lvProcesses;
 		private System.Windows.Forms.ColumnHeader colName;
 		private System.Windows.Forms.ColumnHeader colId;
+		private System.Windows.Forms.DataGrid dataGrid1;
 		private System.Windows.Forms.StatusBar statusBar1;
 		private System.Windows.Forms.OpenFileDialog openFileDialog1;
 
@@ -41,8 +42,10 @@ namespace FreeFile
 			this.lvProcesses = new System.Windows.Forms.ListView();
 			this.colName = new System.Windows.Forms.ColumnHeader();
 			this.colId = new System.Windows.Forms.ColumnHeader();
+			this.dataGrid1 = new System.Windows.Forms.DataGrid();
 			this.statusBar1 = new System.Windows.Forms.StatusBar();
 			this.openFileDialog1 = new System.Windows.Forms.OpenFileDialog();
+			((System.ComponentModel.ISupportInitialize)(this.dataGrid1)).BeginInit();
 			this.SuspendLayout();
 			// 
 			// txtFile
@@ -82,6 +85,7 @@ namespace FreeFile
 			this.lvProcesses.Size = new System.Drawing.Size(600, 180);
 			this.lvProcesses.TabIndex = 3;
 			this.lvProcesses.View = System.Windows.Forms.View.Details;
+			this.lvProcesses.SelectedIndexChanged += new System.EventHandler(this.lvProcesses_SelectedIndexChanged);
 			// 
 			// colName
 			// 
@@ -93,6 +97,16 @@ namespace FreeFile
 			this.colId.Text = "ID";
 			this.colId.Width = 60;
 			// 
+			// dataGrid1
+			// 
+			this.dataGrid1.DataMember = "";
+			this.dataGrid1.Location = new System.Drawing.Point(8, 228);
+			this.dataGrid1.Name = "dataGrid1";
+			this.dataGrid1.PreferredColumnWidth = 280;
+			this.dataGrid1.ReadOnly = true;
+			this.dataGrid1.Size = new System.Drawing.Size(600, 164);
+			this.dataGrid1.TabIndex = 4;
+			// 
 			// statusBar1
 			// 
 			this.statusBar1.Name = "statusBar1";
@@ -102,12 +116,14 @@ namespace FreeFile
 			// 
 			this.ClientSize = new System.Drawing.Size(616, 420);
 			this.Controls.Add(this.statusBar1);
+			this.Controls.Add(this.dataGrid1);
 			this.Controls.Add(this.lvProcesses);
 			this.Controls.Add(this.btnFind);
 			this.Controls.Add(this.btnBrowse);
 			this.Controls.Add(this.txtFile);
 			this.Name = "Form1";
 			this.Text = "FreeFile";
+			((System.ComponentModel.ISupportInitialize)(this.dataGrid1)).EndInit();
 			this.ResumeLayout(false);
 		}
 		#endregion
@@ -138,6 +154,7 @@ namespace FreeFile
 			btnFind.Enabled=false;
 			statusBar1.Text="Searching...";
 			lvProcesses.Items.Clear();
+			dataGrid1.DataSource=null;
 			// The scan runs on a worker thread so the window stays responsive
 			SimpleThread.CreateThread(new SimpleThread.Start(FindProcesses),this).Start();
 		}
@@ -160,6 +177,14 @@ namespace FreeFile
 			}
 			statusBar1.Text=myProcessArray.Count+" process(es) found, "+intSecuredProcesses+" could not be examined";
 			btnFind.Enabled=true;
+		}
+
+		// Shows the loaded modules of the selected process
+		private void lvProcesses_SelectedIndexChanged(object sender, System.EventArgs e)
+		{
+			if(lvProcesses.SelectedItems.Count==0)
+				return;
+			dataGrid1.SetDataBinding(MyTable.MakeDataSet((Process)lvProcesses.SelectedItems[0].Tag),"ProcessInfo");
 		}
 	}
 }

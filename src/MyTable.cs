@@ -38,7 +38,7 @@ namespace FreeFile{
  
 			myColumn=new DataColumn(); 
  
-			myColumn.DataType=System.Type.GetType("System.Int32"); 
+			myColumn.DataType=System.Type.GetType("System.Int64"); 
 			myColumn.ColumnName="Base Address"; 
 			myColumn.Caption="Base Address"; 
 			myColumn.ReadOnly=true; 
@@ -57,9 +57,8 @@ namespace FreeFile{
 			{
 				myRow=myTable.NewRow(); 
 				myRow["File Path"] =myProcessModuleCollection[i].FileName; 
-				// The cast from IntPtr to int throws OverflowException for addresses beyond Int32
-				// range.
-				myRow["Base Address"] =(int)myProcessModuleCollection[i].BaseAddress; 	
+				// A long holds 64-bit addresses whole.
+				myRow["Base Address"] =(long)myProcessModuleCollection[i].BaseAddress; 	
 				myTable.Rows.Add(myRow); 
 			}
 			return myDataSet; 

@@ -1,3 +1,4 @@
+using System.Data;
 using System.Diagnostics;
 using System.IO;
 using Xunit;
@@ -43,6 +44,16 @@ namespace FreeFile
 			Assert.True(Found(Scan(strExe),me.Id));
 			Assert.True(Found(Scan(Path.GetDirectoryName(strExe)),me.Id));
 			Assert.Empty(Scan(Path.Combine(Path.GetTempPath(),"no-such-file.exe")).myProcessArray);
+		}
+
+		[Fact]
+		public void ModulesTableHasEachModuleWithItsBaseAddress()
+		{
+			Process me=Process.GetCurrentProcess();
+			DataTable myTable=MyTable.MakeDataSet(me).Tables["ProcessInfo"];
+			Assert.Equal(me.Modules.Count,myTable.Rows.Count);
+			Assert.Equal(me.Modules[0].FileName,myTable.Rows[0]["File Path"]);
+			Assert.Equal((long)me.Modules[0].BaseAddress,myTable.Rows[0]["Base Address"]);
 		}
 	}
 }
