@@ -17,6 +17,9 @@ namespace FreeFile
 		private System.Windows.Forms.ListView lvProcesses;
 		private System.Windows.Forms.ColumnHeader colName;
 		private System.Windows.Forms.ColumnHeader colId;
+		private System.Windows.Forms.ColumnHeader colDesc;
+		private System.Windows.Forms.ColumnHeader colOwner;
+		private System.Windows.Forms.ColumnHeader colSid;
 		private System.Windows.Forms.DataGrid dataGrid1;
 		private System.Windows.Forms.StatusBar statusBar1;
 		private System.Windows.Forms.OpenFileDialog openFileDialog1;
@@ -42,6 +45,9 @@ namespace FreeFile
 			this.lvProcesses = new System.Windows.Forms.ListView();
 			this.colName = new System.Windows.Forms.ColumnHeader();
 			this.colId = new System.Windows.Forms.ColumnHeader();
+			this.colDesc = new System.Windows.Forms.ColumnHeader();
+			this.colOwner = new System.Windows.Forms.ColumnHeader();
+			this.colSid = new System.Windows.Forms.ColumnHeader();
 			this.dataGrid1 = new System.Windows.Forms.DataGrid();
 			this.statusBar1 = new System.Windows.Forms.StatusBar();
 			this.openFileDialog1 = new System.Windows.Forms.OpenFileDialog();
@@ -77,7 +83,10 @@ namespace FreeFile
 			// 
 			this.lvProcesses.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] {
 				this.colName,
-				this.colId});
+				this.colId,
+				this.colDesc,
+				this.colOwner,
+				this.colSid});
 			this.lvProcesses.FullRowSelect = true;
 			this.lvProcesses.Location = new System.Drawing.Point(8, 40);
 			this.lvProcesses.MultiSelect = false;
@@ -90,12 +99,27 @@ namespace FreeFile
 			// colName
 			// 
 			this.colName.Text = "Process";
-			this.colName.Width = 120;
+			this.colName.Width = 100;
 			// 
 			// colId
 			// 
 			this.colId.Text = "ID";
-			this.colId.Width = 60;
+			this.colId.Width = 50;
+			// 
+			// colDesc
+			// 
+			this.colDesc.Text = "Description";
+			this.colDesc.Width = 110;
+			// 
+			// colOwner
+			// 
+			this.colOwner.Text = "Owner";
+			this.colOwner.Width = 220;
+			// 
+			// colSid
+			// 
+			this.colSid.Text = "SID";
+			this.colSid.Width = 110;
 			// 
 			// dataGrid1
 			// 
@@ -171,7 +195,9 @@ namespace FreeFile
 		{
 			foreach(Process myProcess in myProcessArray)
 			{
-				ListViewItem myItem=new ListViewItem(new string[] {myProcess.ProcessName,myProcess.Id.ToString()});
+				ListViewItem myItem=new ListViewItem(new string[] {myProcess.ProcessName,myProcess.Id.ToString(),
+					GetFileProps.GetFileDesc(myProcess.MainModule.FileName),
+					SidClass.GetProcessOwner(myProcess.Id),SidClass.GetProcessOwnerSID(myProcess.Id)});
 				myItem.Tag=myProcess;
 				lvProcesses.Items.Add(myItem);
 			}

@@ -1,6 +1,8 @@
+using System;
 using System.Data;
 using System.Diagnostics;
 using System.IO;
+using System.Runtime.InteropServices;
 using Xunit;
 
 namespace FreeFile
@@ -54,6 +56,27 @@ namespace FreeFile
 			Assert.Equal(me.Modules.Count,myTable.Rows.Count);
 			Assert.Equal(me.Modules[0].FileName,myTable.Rows[0]["File Path"]);
 			Assert.Equal((long)me.Modules[0].BaseAddress,myTable.Rows[0]["Base Address"]);
+		}
+
+		[Fact]
+		public void FileDescriptionOfExeMissingFileAndSystemRoot()
+		{
+			string strExe=typeof(Form1).Assembly.Location;
+			Assert.Equal("FreeFile",GetFileProps.GetFileDesc(strExe));
+			Assert.Equal("",GetFileProps.GetFileDesc(strExe+".missing"));
+			Environment.SetEnvironmentVariable("SystemRoot",Path.GetDirectoryName(strExe));
+			Assert.Equal("FreeFile",GetFileProps.GetFileDesc("systemroot/FreeFile.exe"));
+		}
+
+		[DllImport("libc")] private static extern uint getuid();
+		[DllImport("libc")] private static extern int getsid(int pid);
+
+		[Fact]
+		public void OwnerAndSidOfOwnProcess()
+		{
+			int intId=Process.GetCurrentProcess().Id;
+			Assert.Equal(Environment.MachineName+"\\"+Environment.UserName+" (Session ID "+getsid(0)+")",SidClass.GetProcessOwner(intId));
+			Assert.Equal("S-1-22-1-"+getuid(),SidClass.GetProcessOwnerSID(intId));
 		}
 	}
 }
