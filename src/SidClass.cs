@@ -14,29 +14,35 @@ namespace FreeFile
         public static string GetProcessOwner(int ProcessID )
         {
             Process.EnterDebugMode();
-            intProcessID = ProcessID;
-            String User = "";
-            String Domain = "";
-            String SessionID = "";
+            try
+            {
+                intProcessID = ProcessID;
+                String User = "";
+                String Domain = "";
+                String SessionID = "";
             
-            // The WMI path keys Win32_Process by its Handle, which holds the process ID as a
-            // string.
-            ManagementObject processObject = new ManagementObject("win32_Process=\"" + ProcessID + "\"");
+                // The WMI path keys Win32_Process by its Handle, which holds the process ID as a
+                // string.
+                ManagementObject processObject = new ManagementObject("win32_Process=\"" + ProcessID + "\"");
 
-            //Invoke GetOwner method to get owner information
-            InvokeMethodOptions invokeOptions = new InvokeMethodOptions();
-            // The GetOwner call is given five seconds to finish.
-            invokeOptions.Timeout = new TimeSpan(0, 0, 0, 5);
-            invokeOptions.Context.Add("User", User);
-            invokeOptions.Context.Add("Domain", Domain);
-            ManagementBaseObject output = processObject.InvokeMethod("GetOwner", null, invokeOptions);
-            User = output["User"].ToString();
-            Domain = output["Domain"].ToString();
+                //Invoke GetOwner method to get owner information
+                InvokeMethodOptions invokeOptions = new InvokeMethodOptions();
+                // The GetOwner call is given five seconds to finish.
+                invokeOptions.Timeout = new TimeSpan(0, 0, 0, 5);
+                invokeOptions.Context.Add("User", User);
+                invokeOptions.Context.Add("Domain", Domain);
+                ManagementBaseObject output = processObject.InvokeMethod("GetOwner", null, invokeOptions);
+                User = Convert.ToString(output["User"]);
+                Domain = Convert.ToString(output["Domain"]);
 
-            // SessionId is read from the same process object that the owner was queried on.
-            SessionID = processObject["SessionId"].ToString();
-            Process.LeaveDebugMode();
-            return (Domain + @"\" + User + " (Session ID " + SessionID + ")");
+                // SessionId is read from the same process object that the owner was queried on.
+                SessionID = processObject["SessionId"].ToString();
+                return (Domain + @"\" + User + " (Session ID " + SessionID + ")");
+            }
+            finally
+            {
+                Process.LeaveDebugMode();
+            }
         }
 
         /// <summary>
@@ -45,18 +51,24 @@ namespace FreeFile
         public static string GetProcessOwnerSID(int ProcessID)
         {
             Process.EnterDebugMode();
-            intProcessID = ProcessID;
-            String Sid = "";
-            ManagementObject processObject = new ManagementObject("win32_Process=\"" + ProcessID + "\"");
+            try
+            {
+                intProcessID = ProcessID;
+                String Sid = "";
+                ManagementObject processObject = new ManagementObject("win32_Process=\"" + ProcessID + "\"");
 
-            //Invoke GetOwnerSID method to get owner information
-            InvokeMethodOptions invokeOptions = new InvokeMethodOptions();
-            invokeOptions.Timeout = new TimeSpan(0, 0, 0, 5);
-            invokeOptions.Context.Add("Sid", Sid);
-            ManagementBaseObject output = processObject.InvokeMethod("GetOwnerSid", null, invokeOptions);
-            Sid = output["Sid"].ToString();
-            Process.LeaveDebugMode();
-            return Sid;
+                //Invoke GetOwnerSID method to get owner information
+                InvokeMethodOptions invokeOptions = new InvokeMethodOptions();
+                invokeOptions.Timeout = new TimeSpan(0, 0, 0, 5);
+                invokeOptions.Context.Add("Sid", Sid);
+                ManagementBaseObject output = processObject.InvokeMethod("GetOwnerSid", null, invokeOptions);
+                Sid = Convert.ToString(output["Sid"]);
+                return Sid;
+            }
+            finally
+            {
+                Process.LeaveDebugMode();
+            }
         }
     }
 }

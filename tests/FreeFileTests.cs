@@ -77,6 +77,11 @@ namespace FreeFile
 			int intId=Process.GetCurrentProcess().Id;
 			Assert.Equal(Environment.MachineName+"\\"+Environment.UserName+" (Session ID "+getsid(0)+")",SidClass.GetProcessOwner(intId));
 			Assert.Equal("S-1-22-1-"+getuid(),SidClass.GetProcessOwnerSID(intId));
+			// An owner with no account name: GetOwner gives no user
+			Process myProcess=Process.Start("setpriv","--reuid=54321 --regid=54321 --clear-groups sleep 30");
+			System.Threading.Thread.Sleep(500);
+			Assert.Equal(Environment.MachineName+"\\ (Session ID "+getsid(0)+")",SidClass.GetProcessOwner(myProcess.Id));
+			myProcess.Kill();
 		}
 	}
 }
