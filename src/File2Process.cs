@@ -24,7 +24,6 @@ namespace FreeFile
 		}
 		internal void GetFileProcesses(Form1 myForm)
 		{
-			bool Yes=true;
 			string strFileToLower=myForm.strFile.ToLower();
 			string strFileShortPathtoLower=GetShortPath(myForm.strFile).ToLower();
 		
@@ -44,7 +43,7 @@ namespace FreeFile
 						{
 							// Modules may be listed by long or short path, so both are tried;
 							// StartsWith also matches files under a chosen folder.
-							if((myModuleCollection[j].FileName.ToLower().StartsWith(strFileToLower)==Yes)|(myModuleCollection[j].FileName.ToLower().StartsWith(strFileShortPathtoLower)==Yes))
+							if(myModuleCollection[j].FileName.ToLower().StartsWith(strFileToLower)|myModuleCollection[j].FileName.ToLower().StartsWith(strFileShortPathtoLower))
 							{
 								myForm.myProcessArray.Add(myProcess);
 								// Stop at one match so each process is added once.
@@ -72,8 +71,7 @@ namespace FreeFile
 				return strFileName;
 			shortFileName=new StringBuilder(shortPathLen+1);
 			shortPathLen = GetShortPathName(strFileName,shortFileName,shortFileName.Capacity);
-			String s = shortFileName.ToString();
-			return s;
+			return shortFileName.ToString();
 		}	
 	}
 

@@ -11,10 +11,7 @@ public class SimpleThread {
     Args a = new Args();
     a.o = arg;
     a.s = s;
-    Thread w =
-      new Thread(
-            new ThreadStart(a.work));
-    return w;
+    return new Thread(new ThreadStart(a.work));
   }
   private class Args {
     public Form1 o;
