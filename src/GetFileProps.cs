@@ -13,21 +13,21 @@ namespace FreeFile
 		{
 			#region 判断
 			// Cuts any prefix before the drive letter, e.g. \??\C:\WINDOWS\Explorer.exe: colon at
-			// 5, a=23, Substring(4,23) gives C:\WINDOWS\Explorer.exe.
-			if (strFileName.IndexOf(":")>1)//  \??\C:\WINDOWS\Explorer.exe  or  -- winrover\system32....
+			// 5, intLength=23, Substring(4,23) gives C:\WINDOWS\Explorer.exe.
+			if (strFileName.IndexOf(":")>1)//  \??\C:\WINDOWS\Explorer.exe  or  -- systemroot\system32....
 			{
-				int a=strFileName.Length-strFileName.IndexOf(":")+1;
-				strFileName=strFileName.Substring(strFileName.IndexOf(":")-1,a);
+				int intLength=strFileName.Length-strFileName.IndexOf(":")+1;
+				strFileName=strFileName.Substring(strFileName.IndexOf(":")-1,intLength);
 			}
 			if (strFileName.IndexOf(":")==-1)
 			{
 				if (strFileName.IndexOf("systemroot")!=-1)
 				{
 					string syspath=Environment.GetEnvironmentVariable("SystemRoot");
-					int a=strFileName.IndexOf("systemroot");
+					int intIndex=strFileName.IndexOf("systemroot");
 					// Skips the 10 letters of lowercase "systemroot" and puts the SystemRoot
 					// variable in front.
-					strFileName=syspath+strFileName.Substring(a+10,strFileName.Length-a-10);
+					strFileName=syspath+strFileName.Substring(intIndex+10,strFileName.Length-intIndex-10);
 				} 
 			}
 			#endregion
